@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Draggable cup that raises an event each time it is released.
+/// </summary>
+public class Cup : DraggableBase
+{
+    [SerializeField] private СupContents _contents;
+
+    private event System.Action _onRelease;
+
+    public СupContents Contents => _contents;
+
+    public void EnablePhysics()
+    {
+    }
+
+    public void DisablePhysics()
+    {
+    }
+
+    public override void StartDrag()
+    {
+        base.StartDrag();
+
+        DisablePhysics();
+    }
+
+    public override void EndDrag()
+    {
+        base.EndDrag();
+
+        EnablePhysics();
+
+        // Raised after EndDrag so subscribers see the cup already marked as not dragged.
+        _onRelease?.Invoke();
+    }
+
+    public void SubscribeOnRelease(System.Action action) => _onRelease += action;
+
+    public void UnsubscribeOnRelease(System.Action action) => _onRelease -= action;
+}
