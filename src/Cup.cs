@@ -13,10 +13,12 @@ public class Cup : DraggableBase
 
     public void EnablePhysics()
     {
+        _rigidbody2D.bodyType = RigidbodyType2D.Dynamic;
     }
 
     public void DisablePhysics()
     {
+        _rigidbody2D.bodyType = RigidbodyType2D.Kinematic;
     }
 
     public override void StartDrag()

@@ -44,8 +44,9 @@ public class OrdersManager : MonoBehaviour
     {
         Order order = new Order();
 
-        // With the default chance of 0.15, about one order in seven has two main fillers.
-        int mainFillerCount = (UnityEngine.Random.value < _twoMainFillerChance) ? 2 : 1;
+        // With the default chance of 0.15, about one order in seven has two main fillers, when
+        // there are two to pick.
+        int mainFillerCount = (_mainFillerIngredients.Count > 1 && UnityEngine.Random.value < _twoMainFillerChance) ? 2 : 1;
         AddRandomIngredientsToOrder(order, _mainFillerIngredients, mainFillerCount);
         AddRandomIngredientsToOrder(order, _bubblesIngredients, GetRandomCount(_bubblesIngredients));
         AddRandomIngredientsToOrder(order, _syrupsIngredients, GetRandomCount(_syrupsIngredients));

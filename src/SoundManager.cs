@@ -71,6 +71,14 @@ public class SoundManager : SingletonMonobehaviour<SoundManager>
 
     public void StopAllSounds()
     {
+        foreach (AudioSource audioSource in _activeAudioSources.Values)
+        {
+            audioSource.Stop();
+            _audioSourcePool.Release(audioSource);
+        }
+
+        _activeAudioSources.Clear();
+
         // Clear destroys the sources idle in the pool.
         _audioSourcePool.Clear();
     }

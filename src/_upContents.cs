@@ -31,13 +31,13 @@ public class СupContents : MonoBehaviour
                 // counted.
                 ingredient.SetDraggable(false);
 
-                // Duplicates are detected by prefab, so a second piece of the same kind is not
-                // tracked and is not destroyed by ClearAll.
+                // Duplicates are detected by prefab; every piece is tracked for ClearAll.
                 if (_ingredients.Find(x => x.Prefab.GetInstanceID() == ingredient.Config.Prefab.GetInstanceID()) == null)
                 {
                     _ingredients.Add(ingredient.Config);
-                    _gameObjects.Add(ingredient.gameObject);
                 }
+
+                _gameObjects.Add(ingredient.gameObject);
             }
         }
 
@@ -51,8 +51,9 @@ public class СupContents : MonoBehaviour
                 if (_ingredients.Find(x => x.Prefab.GetInstanceID() == liquid.Config.Prefab.GetInstanceID()) == null)
                 {
                     _ingredients.Add(liquid.Config);
-                    _gameObjects.Add(liquid.gameObject);
                 }
+
+                _gameObjects.Add(liquid.gameObject);
             }
         }
     }

@@ -36,8 +36,9 @@ namespace TabSystem
                 return;
             }
             
-            // Resetting comes first so the clicked tab ends up selected. OnTabSelected never
-            // updates _selectedTab, so the clicked tab is reset too.
+            // Resetting comes first so the clicked tab ends up selected; the reset skips it.
+            _selectedTab = tab;
+
             if (resetAllOnSelectOne)
             {
                 ResetAllTabs();
