@@ -87,8 +87,10 @@ public class Hand : SingletonMonobehaviour<Hand>
 
         _isDragging = true;
 
-        // Reset here so the first velocity sample doesn't jump from an old position.
+        // Reset here so the first velocity sample doesn't jump from an old position, and a release
+        // before any sample doesn't throw with the last drag's velocity.
         _lastMousePosition = GetMouseWorldPosition();
+        _mouseVelocity = Vector3.zero;
 
         _offset = _currentItem.transform.position - _lastMousePosition;
     }

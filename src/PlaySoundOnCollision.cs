@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays a sound on impact when the body's vertical velocity is above the threshold.
+/// Plays a sound on impact when the body's vertical speed, up or down, is above the threshold.
 /// </summary>
 public class PlaySoundOnCollision : MonoBehaviour
 {
@@ -11,7 +11,7 @@ public class PlaySoundOnCollision : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        if (_rigidbody.linearVelocity.y > _thresholdVelocityY)
+        if (Mathf.Abs(_rigidbody.linearVelocity.y) > _thresholdVelocityY)
         {
             SingletonMonobehaviour<SoundManager>.Instance.PlaySound(_soundId, false);
         }

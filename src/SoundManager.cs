@@ -31,7 +31,10 @@ public class SoundManager : SingletonMonobehaviour<SoundManager>
             return;
         }
 
-        AudioSource audioSource = _audioSourcePool.Get();
+        // A sound played again restarts on its tracked source, so every source stays tracked and
+        // goes back to the pool with StopSound or StopAllSounds.
+        if (!_activeAudioSources.TryGetValue(soundSO.GetInstanceID(), out AudioSource audioSource))
+            audioSource = _audioSourcePool.Get();
         audioSource.clip = soundSO.Clip;
         // Per-sound volume times global volume; 0.5 at global 0.8 plays at 0.4.
         audioSource.volume = soundSO.Volume * _globalVolume;
@@ -39,8 +42,6 @@ public class SoundManager : SingletonMonobehaviour<SoundManager>
 
         audioSource.Play();
 
-        // TryAdd keeps the first source for a sound; later plays of the same sound are not tracked
-        // and cannot be stopped.
         _activeAudioSources.TryAdd(soundSO.GetInstanceID(), audioSource);
     }
 

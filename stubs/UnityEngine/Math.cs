@@ -102,6 +102,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
+
+        public static float Abs(float value) => Math.Abs(value);
     }
 
     public static class Random

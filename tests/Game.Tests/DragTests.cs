@@ -12,6 +12,7 @@ public class DragTests : Scene
     public void AHeldItemFollowsTheCursorWithItsGrabOffsetAndIsThrownWithTheCursorVelocity()
     {
         MainFiller item = Draggable<MainFiller>(new Vector3(1, 1));
+        MainFiller flicked = Draggable<MainFiller>(new Vector3(-2, -2));
         Engine.Frame();
 
         Press(new Vector3(1.2f, 0.9f));
@@ -23,6 +24,10 @@ public class DragTests : Scene
         Assert.False(item.IsBeingDragged);
         // 0.1 units in one 0.02 s step is 5 units per second, times the multiplier 0.2.
         Near(new Vector3(1, 0), item.Rigidbody2D.linearVelocity);
+        // Grabbed and let go in one frame, before a fixed step samples the cursor.
+        Input.Press(0);
+        ReleaseAt(flicked.transform.position);
+        Near(Vector3.zero, flicked.Rigidbody2D.linearVelocity);
     }
 
     [Fact]

@@ -22,6 +22,8 @@ public class SoundTests : Scene
         Assert.Empty(Playing(manager));
         manager.PlaySound(SoundId.Drop, false);
         Assert.False(Assert.Single(Playing(manager)).loop);
+        manager.PlaySound(SoundId.Drop, false);
+        Assert.Single(Children<AudioSource>(manager));
     }
 
     [Fact]
@@ -38,10 +40,10 @@ public class SoundTests : Scene
 
         manager.SetGlobalVolume(2f);
         manager.PlaySound(SoundId.Click, false);
+        Assert.Equal(0.5f, Assert.Single(Playing(manager)).volume);
         manager.SetGlobalVolume(-1f);
         manager.PlaySound(SoundId.Click, false);
-
-        Assert.Equal(new[] { 0.5f, 0f }, Playing(manager).ConvertAll(x => x.volume));
+        Assert.Equal(0f, Assert.Single(Playing(manager)).volume);
     }
 
     [Fact]
@@ -58,30 +60,33 @@ public class SoundTests : Scene
         Assert.Single(Playing(manager));
     }
 
-    private static void Rising(float velocityY, float x)
+    private static void Moving(float velocityY, float x, SoundId soundId)
     {
-        var ceiling = new GameObject("Ceiling");
-        ceiling.transform.position = new Vector3(x, 1.5f);
-        ceiling.AddComponent<BoxCollider2D>();
-        var gameObject = new GameObject("Rising");
+        var surface = new GameObject("Surface");
+        surface.transform.position = new Vector3(x, velocityY > 0 ? 1.5f : -1.5f);
+        surface.AddComponent<BoxCollider2D>();
+        var gameObject = new GameObject("Moving");
         gameObject.transform.position = new Vector3(x, 0);
         gameObject.AddComponent<BoxCollider2D>();
         Rigidbody2D body = gameObject.AddComponent<Rigidbody2D>();
         body.linearVelocity = new Vector2(0, velocityY);
         PlaySoundOnCollision sound = gameObject.AddComponent<PlaySoundOnCollision>();
-        Engine.Set(sound, "_soundId", SoundId.Drop);
+        Engine.Set(sound, "_soundId", soundId);
         Engine.Set(sound, "_rigidbody", body);
     }
 
     [Fact]
     public void AnImpactPlaysItsSoundOnlyAboveTheThreshold()
     {
-        SoundManager manager = Sounds(Sound(SoundId.Drop));
-        Rising(2f, -5);
-        Rising(0.5f, 5);
+        SoundSO rising = Sound(SoundId.Drop), falling = Sound(SoundId.BubblePop);
+        SoundManager manager = Sounds(rising, falling, Sound(SoundId.Click), Sound(SoundId.Loss));
+        Moving(2f, -5, SoundId.Drop);
+        Moving(0.5f, 5, SoundId.Click);
+        Moving(-2f, 0, SoundId.BubblePop);
+        Moving(-0.5f, 10, SoundId.Loss);
 
         Engine.Run(60);
 
-        Assert.Single(Playing(manager));
+        Assert.Equal(new[] { rising.Clip, falling.Clip }, Playing(manager).ConvertAll(x => x.clip));
     }
 }
