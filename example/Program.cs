@@ -60,7 +60,7 @@ cupObject.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
 Cup cup = cupObject.AddComponent<Cup>();
 var contentsObject = new GameObject("Contents");
 contentsObject.AddComponent<BoxCollider2D>().isTrigger = true;
-СupContents contents = contentsObject.AddComponent<СupContents>();
+CupContents contents = contentsObject.AddComponent<CupContents>();
 Engine.Set(cup, "_rigidbody2D", cupObject.AddComponent<Rigidbody2D>());
 Engine.Set(cup, "_contents", contents);
 

@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public class Cup : DraggableBase
 {
-    [SerializeField] private СupContents _contents;
+    [SerializeField] private CupContents _contents;
 
     private event System.Action _onRelease;
 
-    public СupContents Contents => _contents;
+    public CupContents Contents => _contents;
 
     public void EnablePhysics()
     {

@@ -105,11 +105,11 @@ public class DragTests : Scene
         Assert.False(ingredient.IsBeingDragged);
     }
 
-    private static СupContents Contents()
+    private static CupContents Contents()
     {
         var gameObject = new GameObject("Contents");
         gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-        return gameObject.AddComponent<СupContents>();
+        return gameObject.AddComponent<CupContents>();
     }
 
     private static Liquid Drop(IngredientsConfig config)
@@ -132,7 +132,7 @@ public class DragTests : Scene
     [Fact]
     public void TheCupRecordsAnIngredientAndALiquidThatFallIn()
     {
-        СupContents contents = Contents();
+        CupContents contents = Contents();
         IngredientsConfig bubble = Config(IngredientType.Bubble), syrup = Config(IngredientType.Syrups);
         IngredientDraggable piece = Piece(bubble);
         Liquid drop = Drop(syrup);
@@ -147,7 +147,7 @@ public class DragTests : Scene
     [Fact]
     public void TheCupIgnoresPouringObjectsAndIngredientsWithoutAConfig()
     {
-        СupContents contents = Contents();
+        CupContents contents = Contents();
         Piece(Config(IngredientType.Bubble)).gameObject.AddComponent<PouringSystem>();
         Piece(null);
 
@@ -159,7 +159,7 @@ public class DragTests : Scene
     [Fact]
     public void ClearAllDestroysEveryObjectThatEnteredTheCup()
     {
-        СupContents contents = Contents();
+        CupContents contents = Contents();
         IngredientsConfig bubble = Config(IngredientType.Bubble), syrup = Config(IngredientType.Syrups);
         var entered = new List<Component> { Piece(bubble), Piece(bubble), Drop(syrup), Drop(syrup) };
         Engine.Frame();

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Records which ingredients and liquids entered the cup, at most one per prefab.
 /// </summary>
-public class СupContents : MonoBehaviour
+public class CupContents : MonoBehaviour
 {
     public List<IngredientsConfig> Ingredients => _ingredients;
 
