@@ -17,7 +17,7 @@ public class CupContents : MonoBehaviour
         if (collision.GetComponent<PouringSystem>() != null)
             return;
 
-        if (collision.CompareTag("Draggable"))
+        if (collision.CompareTag(Constants.DRAGGABLE_TAG))
         {
             IngredientDraggable ingredient = collision.GetComponent<IngredientDraggable>();
             if (ingredient != null)
@@ -41,7 +41,7 @@ public class CupContents : MonoBehaviour
             }
         }
 
-        if (collision.CompareTag("Liquid"))
+        if (collision.CompareTag(Constants.LIQUID_TAG))
         {
             Liquid liquid = collision.GetComponent<Liquid>();
             if (liquid != null)

@@ -107,7 +107,7 @@ public class Hand : SingletonMonobehaviour<Hand>
             return;
         }
 
-        if (hit.collider.CompareTag("Draggable"))
+        if (hit.collider.CompareTag(Constants.DRAGGABLE_TAG))
         {
             DraggableBase draggable = hit.collider.GetComponent<DraggableBase>();
 
