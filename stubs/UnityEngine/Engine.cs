@@ -18,21 +18,21 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => !b.started))
             {
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (MonoBehaviour behaviour in Behaviours()) Send(behaviour, "FixedUpdate");
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>()) Send(behaviour, "FixedUpdate");
             Physics2D.Step();
-            foreach (MonoBehaviour behaviour in Behaviours()) Send(behaviour, "Update");
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>()) Send(behaviour, "Update");
             foreach (Coroutine coroutine in coroutines.ToList())
             {
                 if (!coroutines.Contains(coroutine) || Time.time < coroutine.resumeTime) continue;
                 if (coroutine.owner.destroyed || !coroutine.owner.gameObject.activeSelf || !coroutine.Step())
                     coroutines.Remove(coroutine);
             }
-            foreach (MonoBehaviour behaviour in Behaviours()) Send(behaviour, "LateUpdate");
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>()) Send(behaviour, "LateUpdate");
             Input.EndFrame();
             Time.time += Time.deltaTime;
         }
@@ -63,8 +63,11 @@ namespace UnityEngine
             throw new MissingFieldException(target.GetType().Name, name);
         }
 
-        private static List<MonoBehaviour> Behaviours() =>
-            objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        /// <summary>
+        /// The components of type T on the active objects, copied so a frame can add or destroy objects.
+        /// </summary>
+        internal static List<T> Active<T>() =>
+            objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<T>()).ToList();
 
         /// <summary>
         /// Calls a message such as Update on the behaviour when its class, or a base class, declares it.
@@ -102,7 +105,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }

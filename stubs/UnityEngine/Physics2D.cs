@@ -79,15 +79,12 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new();
 
-        private static List<Collider2D> Colliders() =>
-            Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<Collider2D>()).ToList();
-
         /// <summary>
         /// A point test at the origin over the colliders on layers in the mask; the direction is not cast.
         /// </summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => new()
         {
-            collider = Colliders().FirstOrDefault(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Contains(origin))
+            collider = Engine.Active<Collider2D>().FirstOrDefault(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Contains(origin))
         };
 
         /// <summary>
@@ -95,8 +92,8 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            foreach (GameObject obj in Engine.objects.Where(o => o.activeSelf).ToList()) obj.GetComponent<Rigidbody2D>()?.Step();
-            List<Collider2D> colliders = Colliders();
+            foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>()) body.Step();
+            List<Collider2D> colliders = Engine.Active<Collider2D>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
