@@ -71,9 +71,8 @@ public abstract class Scene
 
     protected void Press(Vector3 world, int button = 0)
     {
-        Input.MoveMouse(Camera.WorldToScreenPoint(world));
         Input.Press(button);
-        Engine.Frame();
+        MoveMouse(world);
     }
 
     protected void MoveMouse(Vector3 world)
@@ -87,9 +86,8 @@ public abstract class Scene
     /// </summary>
     protected void ReleaseAt(Vector3 world, int button = 0)
     {
-        Input.MoveMouse(Camera.WorldToScreenPoint(world));
         Input.Release(button);
-        Engine.Frame();
+        MoveMouse(world);
     }
 
     protected static void Near(Vector3 expected, Vector3 actual) =>
